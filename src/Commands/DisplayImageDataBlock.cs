@@ -4,7 +4,6 @@ using System.Linq;
 using System.Drawing;
 using System.Drawing.Imaging;
 using ZVT.Commands.APDU;
-using ZVT.Types.DataInformation;
 using log4net;
 using System.IO;
 

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using ZVT.Commands.APDU;
 using ZVT.Commands.APDU.Enums;
-using ZVT.Exception;
 using ZVT.Interfaces;
 
 using ZVT.Utility;
