@@ -816,7 +816,7 @@ namespace ZVT
                                 if (s.Split(':')[0].Equals("04")) zvtObject.Betrag = (Convert.ToDouble(hexString.MySubString(2, 2 + laenge * 2)) / 100).ToString("0.##");
                                 else if (s.Split(':')[0].Equals("0C")) zvtObject.BookingTime = res.MySubString(0, 2) + "." + res.MySubString(2, 4) + " Uhr";
                                 else if (s.Split(':')[0].Equals("0D")) zvtObject.BookingDate = DateTime.Now;
-                                else if (s.Split(':')[0].Equals("0E")) zvtObject.TurnoverNr = res.MySubString(2, 4) + "/" + res.MySubString(0, 2);
+                                else if (s.Split(':')[0].Equals("0E")) zvtObject.Ablaufdatum = res.MySubString(2, 4) + "/" + res.MySubString(0, 2);
                                 else if (s.Split(':')[0].Equals("0B")) zvtObject.TANr = hexString.MySubString(2, 2 + laenge * 2);
                                 else if (s.Split(':')[0].Equals("37")) zvtObject.OrgTrace = hexString.MySubString(2, 2 + laenge * 2);
                                 else if (s.Split(':')[0].Equals("17")) zvtObject.SeqNr = hexString.MySubString(2, 2 + laenge * 2);

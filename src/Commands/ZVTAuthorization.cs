@@ -12,6 +12,7 @@ using ZVT.Commands.APDU.Enums;
 using ZVT.Extensions;
 using ZVT.Interfaces;
 using ZVT.Utility;
+using RenveDor.Std.Commands.APDU;
 using ZVT.ZVTEnums;
 
 namespace ZVT.Commands
@@ -27,7 +28,7 @@ namespace ZVT.Commands
         #endregion
 
         #region Data Blocks
-        private AuthorizationDatablock AuthDatablock { get; set; }
+        private BookDataBlock AuthDatablock { get; set; }
         #endregion
 
         #region Byte Arrays
@@ -53,7 +54,7 @@ namespace ZVT.Commands
         {
             ControlField.CLASS = _registrationClass;
             ControlField.INSTR = _registrationInstr;
-            AuthDatablock = new AuthorizationDatablock(betrag, TerminalType, PaymentType);
+            AuthDatablock = new BookDataBlock(betrag, TerminalType, PaymentType);
         }
         #endregion
 
@@ -306,8 +307,8 @@ namespace ZVT.Commands
 
 
             /// <summary>
-            /// As in the test class, only the 0x04 amount field is encoded; payment and terminal
-            /// type do not reach the terminal.
+            /// As in the test class, only the 0x04 amount field is encoded; the command sends
+            /// BookDataBlock, which adds the payment type.
             /// </summary>
             public override List<byte> GetDataBlock()
             {

@@ -11,6 +11,7 @@ using ZVT.Commands.APDU.Enums;
 using ZVT.Extensions;
 using ZVT.Interfaces;
 using ZVT.Utility;
+using RenveDor.Std.Commands.APDU;
 using ZVT.ZVTEnums;
 
 namespace ZVT.Commands
@@ -28,7 +29,7 @@ namespace ZVT.Commands
         #endregion
 
         #region Data Blocks
-        private AuthorizationDatablock AuthDatablock { get; set; }
+        private BookDataBlock AuthDatablock { get; set; }
         #endregion
 
         #region Byte Arrays
@@ -54,7 +55,7 @@ namespace ZVT.Commands
             // they must stay set in the constructor.
             ControlField.CLASS = _registrationClass;
             ControlField.INSTR = _registrationInstr;
-            AuthDatablock = new AuthorizationDatablock(betrag, TerminalType, PaymentType);
+            AuthDatablock = new BookDataBlock(betrag, TerminalType, PaymentType);
             log.Warn("+--------------------------------------------------------------+");
             log.Warn("|            !!!! WARNUNG - WARNUNG - WARNUNG !!!!             |");
             log.Warn("| Diese Funktion ist nicht für den Produktivbetrieb bestimmt!  |");
@@ -137,8 +138,8 @@ namespace ZVT.Commands
 
 
             /// <summary>
-            /// Only the amount field, prefixed 0x04, is sent; terminal type and payment type are
-            /// stored but never encoded.
+            /// Only the amount field, prefixed 0x04, is encoded here; the command sends
+            /// BookDataBlock, which adds the payment type.
             /// </summary>
             public override List<byte> GetDataBlock()
             {

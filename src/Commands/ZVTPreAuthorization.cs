@@ -10,6 +10,7 @@ using ZVT.Commands.APDU.Enums;
 using ZVT.Interfaces;
 
 using ZVT.Utility;
+using RenveDor.Std.Commands.APDU;
 using System.Linq;
 
 namespace ZVT.Commands {
@@ -22,7 +23,7 @@ namespace ZVT.Commands {
         private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
         private readonly ZVTInstr _registrationInstr = ZVTInstr.PreAuthorization;
 
-        private PreAuthorizationDatablock AuthDatablock { get; set; }
+        private BookDataBlock AuthDatablock { get; set; }
 
         /// <summary>
         /// Pre-Authorization of an amount on terminal
@@ -31,7 +32,7 @@ namespace ZVT.Commands {
         public ZVTPreAuthorization(string betrag, ZVTEnums.ZVTEcTerminal TerminalType, ZVTEnums.ZVTPaymentType PaymentType) {
             ControlField.CLASS = _registrationClass;
             ControlField.INSTR = _registrationInstr;
-            AuthDatablock = new PreAuthorizationDatablock(betrag, TerminalType, PaymentType);
+            AuthDatablock = new BookDataBlock(betrag, TerminalType, PaymentType);
         }
 
         public override List<byte> GetAPDUBlock() {

@@ -147,10 +147,6 @@ namespace ZVT.Commands
                                 this.CommandSocket.Send(ZVTSetup.success);
 
                                 goOn = false;
-
-                                // The socket is closed here, yet the loop end still calls Shutdown
-                                // on it.
-                                this.CommandSocket.Close();
                             }
                         }
                         catch (IndexOutOfRangeException)
@@ -202,6 +198,7 @@ namespace ZVT.Commands
                             // A completion without those entries still counts as a successful
                             // registration.
                             this.CommandSocket.Send(ZVTSetup.success);
+                            this.TerminalTyp = this.GetECTypByResponseData(_response);
                             log.Debug(this.TerminalTyp.ToString());
                             log.Info("Registration Erfolgreich");
 
@@ -223,7 +220,6 @@ namespace ZVT.Commands
                             ZVTHelper.HandleZVTError(this.CommandSocket, Utility.ZVTErrorHelper.getError(_response[1]));
 
                             goOn = false;
-                            this.CommandSocket.Close();
                         }
                         break;
 
@@ -232,8 +228,7 @@ namespace ZVT.Commands
 
             }
 
-            // Reached only after goOn is cleared; on the "84" and 061e paths the socket is already
-            // closed.
+            // Reached only after goOn is cleared.
             this.CommandSocket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
 
 

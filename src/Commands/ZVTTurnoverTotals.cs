@@ -14,7 +14,7 @@ using ZVT.ZVTEnums;
 namespace ZVT.Commands
 {
     /// <summary>
-    /// Reads turnover totals using the EndOfDay instruction; only the password is sent as data.
+    /// Reads turnover totals using the TurnoverTotals instruction; only the password is sent as data.
     /// </summary>
     public class ZVTTurnoverTotals : RequestCommand, IPrintMethod, INotifyPropertyChanged
     {
@@ -23,7 +23,7 @@ namespace ZVT.Commands
         public StringBuilder ReceiptCustomer { get; set; } = new StringBuilder();
 
         private readonly ZVTClasses _endOfDayClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _endOfDayInstr = ZVTInstr.EndOfDay;
+        private readonly ZVTInstr _endOfDayInstr = ZVTInstr.TurnoverTotals;
 
         private TurnoverTotalsDataBlock _turnoverTotalesDataBlock { get; set; }
 

@@ -171,12 +171,26 @@ namespace ZVT.Models
   
 
         /// <summary>
-        /// Always returns an empty string, so the "ResponseObject" log lines in the commands write
-        /// nothing from the response.
+        /// TransactionState and TransactionCode, then each field of the response that is set,
+        /// labelled as in the tag table of ZVTHelper.ConvertStringToZVTObject.
         /// </summary>
         public string GetLogText()
         {
-            return string.Empty;
+            var fields = new (string Label, string Value)[]
+            {
+                ("Terminal-ID", TerminalID), ("Betrag", Betrag), ("TA-Nr.", TANr), ("Org. Trace", OrgTrace),
+                ("Zeit", BookingTime), ("Datum", BookingDate == default ? null : BookingDate.ToString("dd.MM.yyyy")),
+                ("Beleg-Nr.", ReceiptNr), ("Währungsart", CC), ("Ablaufdatum", Ablaufdatum), ("Seq.-Nr.", SeqNr),
+                ("Zahlungsart", Zahlungsart), ("Rückgabecode", ReturnCoe), ("Turnover-Nr.", TurnoverNr), ("PAN", PAN),
+                ("Card-Typ", CardTypeID == null ? null : CardName), ("AID", AID), ("VU-Nummer", VUNumber),
+                ("Zusatztext", AdditionalText)
+            };
+            string text = "TransactionState: " + TransactionState + ", TransactionCode: " + TransactionCode;
+            foreach (var field in fields)
+            {
+                if (!string.IsNullOrEmpty(field.Value)) text += ", " + field.Label + ": " + field.Value;
+            }
+            return text;
         }
 
 
