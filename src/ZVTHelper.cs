@@ -277,6 +277,7 @@ namespace ZVT
                                 // more print packets can follow. The loop keeps reading until 060f
                                 // or 061e arrives.
                                 if (command is IPrintMethod) break;
+                                if (command is ZVTDisplayImage) ((ZVTDisplayImage)command).isSuccess = true;
                                 log.Info(command.GetType().Name + " Funktion Erfolgreich");
                                 saveresponse = false;
                                 break;

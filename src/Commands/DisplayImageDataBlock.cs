@@ -97,36 +97,18 @@ namespace ZVT.Commands {
 
             _lengthTagDD = imgToByteArray(imgFromFile).Count;
             _lengthTagDDHex = ToHexString(_lengthTagDD);
-            // Pads a three-digit hex length to four digits. The test uses the image length, not
-            // each derived length, so a derived value that passes 0xFFF while the image is still
-            // at or under 4095 is left with three digits.
-            if (imageLength <= 4095) {
-                _lengthTagDDHex = "0" + _lengthTagDDHex;
-            }
 
             _lengthTagFF10 = _lengthTagDD + 7;
             _lengthTagFF10Hex = ToHexString(_lengthTagFF10);
-            if (imageLength <= 4095) {
-                _lengthTagFF10Hex = "0" + _lengthTagFF10Hex;
-            }
 
             _lengthTagFFD803 = _lengthTagFF10 + 10;
             _lengthTagFFD803Hex = ToHexString(_lengthTagFFD803);
-            if (imageLength <= 4095) {
-                _lengthTagFFD803Hex = "0" + _lengthTagFFD803Hex;
-            }
 
             _lengthTag06 = _lengthTagFFD803 + 6;
             _lengthTag06Hex = ToHexString(_lengthTag06);
-            if (imageLength <= 4095) {
-                _lengthTag06Hex = "0" + _lengthTag06Hex;
-            }
 
             _lengthTag0F19 = _lengthTag06 + 4;
             _lengthTag0F19Hex = ToHexString(_lengthTag0F19);
-            if (imageLength <= 4095) {
-                _lengthTag0F19Hex = "0" + _lengthTag0F19Hex;
-            }
 
             return imgToByteArray(imgFromFile);
         }
@@ -143,7 +125,7 @@ namespace ZVT.Commands {
         }
 
         public static string ToHexString(int decValue) {
-            var hexValue = decValue.ToString("X");
+            var hexValue = decValue.ToString("X4");
             return hexValue;
         }
 

@@ -71,10 +71,8 @@ namespace ZVT.Commands
         public override void Handle()
         {
 
-            log.Debug(ZVTHelper.MakeNice(GetAPDUBlock()));
-
-            // A missing or unreadable file is only logged; the request is still sent. The loaded
-            // image is not disposed, so the file may stay locked.
+            // A missing or unreadable file is logged and nothing is sent. The loaded image is not
+            // disposed, so the file may stay locked.
             Image image = null;
 
             try
@@ -84,7 +82,10 @@ namespace ZVT.Commands
             catch (Exception e)
             {
                 log.Error("Angegebene Datei konnte nicht gefunden werden!");
+                return;
             }
+
+            log.Debug(ZVTHelper.MakeNice(GetAPDUBlock()));
 
             try
             {

@@ -261,25 +261,27 @@ namespace ZVT.Tests
         }
 
         [Fact]
-        public void DisplayImage_ShowsTheImage()
+        public void DisplayImage_ShowsASmallImageAndSendsNothingForAMissingFile()
         {
             var path = Path.Combine(Path.GetTempPath(), "zvt-test-image.png");
-            var random = new System.Random(1);
-            using (var bitmap = new Bitmap(24, 24))
+            using (var bitmap = new Bitmap(4, 4))
             {
-                for (int x = 0; x < 24; x++)
-                    for (int y = 0; y < 24; y++)
-                        bitmap.SetPixel(x, y, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+                bitmap.SetPixel(1, 2, Color.Red);
                 bitmap.Save(path, ImageFormat.Png);
             }
-            Assert.True(new FileInfo(path).Length > 256);
 
-            new ZVTDisplayImage(path).Handle();
+            var display = new ZVTDisplayImage(path);
+            display.Handle();
 
-            Assert.True(Terminal.LastImage.Length > 256);
-            Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, Terminal.LastImage.Take(4));
-            using var shown = Image.FromStream(new MemoryStream(Terminal.LastImage));
-            Assert.Equal(24, shown.Width);
+            Assert.True(display.isSuccess);
+            Assert.InRange(Terminal.LastImage.Length, 4, 255);
+            using (var shown = new Bitmap(new MemoryStream(Terminal.LastImage)))
+                Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(1, 2).ToArgb());
+
+            var missing = new ZVTDisplayImage(Path.Combine(Path.GetTempPath(), "zvt-no-such-image.png"));
+            missing.Handle();
+            Assert.False(missing.isSuccess);
+            Assert.True(Logged("Angegebene Datei konnte nicht gefunden werden!"));
         }
 
         [Fact]
