@@ -93,8 +93,6 @@ namespace ZVT.Commands {
 
             // If loading failed, imgFromFile stays null and the save below throws, so a missing
             // file fails here after it has been logged.
-            int imageLength = imgToByteArray(imgFromFile).Count;
-
             _lengthTagDD = imgToByteArray(imgFromFile).Count;
             _lengthTagDDHex = ToHexString(_lengthTagDD);
 
