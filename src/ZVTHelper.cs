@@ -447,8 +447,10 @@ namespace ZVT
             public static string[] GetECResponseString(Socket pSocket)
             {
                 // Reads whatever has arrived, up to the buffer size, and copies exactly that many
-                // bytes out of the shared buffer.
+                // bytes out of the shared buffer. Zero bytes means the terminal has closed the
+                // connection, which ends the conversation with a SocketException, as a timeout does.
                 int rc = pSocket.Receive(buffer);
+                if (rc == 0) throw new SocketException((int)SocketError.ConnectionReset);
                 Byte[] receivedPacket = new byte[rc];
                 Array.Copy(buffer, receivedPacket, rc);
 
@@ -576,14 +578,19 @@ namespace ZVT
                 {
                     belegbetrag = amountString.Split(',');
                 }
+                else
+                {
+                    // Without a separator the amount is whole euros.
+                    belegbetrag = new string[] { amountString, "00" };
+                }
 
                 // The names are swapped: hinter holds the euro digits and vor holds the cents
                 // digits.
                 string hinter = belegbetrag[0];
-                string vor = belegbetrag[1];
+                string vor = belegbetrag[1].PadRight(2, '0');
 
-                // Reading "50" as hex gives 0x50, which is the BCD byte for 50 cents. The cents
-                // part should be exactly two digits. "5" would give 0x05, which means 5 cents.
+                // Reading "50" as hex gives 0x50, which is the BCD byte for 50 cents. A single
+                // cents digit is tenths, so "5" is padded to "50" above.
                 intAfterSeperator = Convert.ToInt32(vor, 16);
                 intBeforeSeperator = Convert.ToInt32(hinter, 16);
                 lengthOfAmount = int.Parse(hinter);
@@ -797,10 +804,12 @@ namespace ZVT
                 tagsToLook.Add("3C:Zusatztext:LLLVARASCII:x");
 
                 // Walks the string tag by tag. The loop stops when a branch has used up the whole
-                // string, or when it reaches tag 06, where the TLV container begins.
+                // string, or when it reaches a tag not in the list, such as 06, where the TLV
+                // container begins: an unknown tag's length is not known, so nothing after it is read.
                 while (f)
                 {
                     string te = hexString.MySubString(0, 2);
+                    if (!tagsToLook.Cast<string>().Any(s => s.Split(':')[0].Equals(te, StringComparison.InvariantCultureIgnoreCase))) break;
                     foreach (string s in tagsToLook)
                     {
                         // Tags are compared without regard to case, because the input is lowercase
@@ -1076,7 +1085,8 @@ namespace ZVT
                 {
                     // The first 06 after the header starts the TLV container. With a header, if
                     // the next-but-one byte is 81, the container starts 6 characters in; otherwise
-                    // 8 characters in. Without a header it always starts 6 characters in.
+                    // 8 characters in. Without a header it starts 6 characters in after 06 81, and 4
+                    // after a one-byte length.
                     if (str.MySubString(i, i + 2).Equals("06"))
                     {
                         gefunden = true;
@@ -1095,7 +1105,7 @@ namespace ZVT
                         }
                         else
                         {
-                            tlvContainer = str.Substring(indexTLV + 6);
+                            tlvContainer = str.Substring(indexTLV + (with81 ? 6 : 4));
                         }
                         break;
                     }
@@ -1110,11 +1120,12 @@ namespace ZVT
                     if (tlvContainer.Length == 0) break;
 
                     string tlvElement = tlvContainer.MySubString(0, 2);
+                    string beforePass = tlvContainer;
                     foreach (string s in tagsToLook)
                     {
                         if (!v) break;
                         // If the front of the container matches none of the known tags, nothing is
-                        // consumed and the while loop never reaches an exit.
+                        // consumed, and the parse ends after this pass.
                         if (tlvContainer.MySubString(0, 4).Equals(s.Split(':')[0]) || tlvContainer.MySubString(0, 2).Equals(s.Split(':')[0]))
                         {
                             int len;
@@ -1173,9 +1184,9 @@ namespace ZVT
                                     continue;
                                 case "25":  // Parameter-Format: 1 Byte
                                     // When tag 25 is followed by a non-zero byte, the number of
-                                    // characters skipped depends on the header and the 81 marker.
-                                    // When no header is present and there is no 81 marker, nothing
-                                    // is skipped. A zero byte after the tag ends the parse.
+                                    // characters skipped depends on the header and the 81 marker:
+                                    // without either, the tag and its one-byte length are skipped.
+                                    // A zero byte after the tag ends the parse.
                                     if (!tlvContainer.MySubString(2, 4).Equals("00"))
                                     {
                                         if (isHeader && with81)
@@ -1184,6 +1195,8 @@ namespace ZVT
                                             tlvContainer = tlvContainer.Substring(6);
                                         if (isHeader && !with81)
                                             tlvContainer = tlvContainer.Substring(8);
+                                        if (!isHeader && !with81)
+                                            tlvContainer = tlvContainer.Substring(4);
                                         break;
                                     }
                                     v = false;
@@ -1209,6 +1222,7 @@ namespace ZVT
                             }
                         }
                     }
+                    if (tlvContainer == beforePass) break;
                 }
                 payObj.receiptValue = output.ToString();
                 return payObj;

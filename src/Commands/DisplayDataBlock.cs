@@ -25,7 +25,7 @@ namespace ZVT.Commands {
 
         /// <summary>
         /// Each line gets tag F1, F2, … by position, then a two-byte length where the first byte F0
-        /// to F3 holds the tens digit and the second byte F0 plus the units digit. Example: a
+        /// to F9 holds the tens digit and the second byte F0 plus the units digit. Example: a
         /// 25-character line gives F2 F5.
         /// </summary>
         private List<byte> DisplayText(List<string> displayText) {
@@ -60,6 +60,13 @@ namespace ZVT.Commands {
                 else if (text.Length > 0x1D && text.Length < 0x28) {
                     ddText.Add(0xF3);
                     ddText.Add(Convert.ToByte(Convert.ToInt32(ToHexString(0xF0 + text.Length - 0x1E), 16)));
+                    foreach (var bText1 in bText) {
+                        ddText.Add(bText1);
+                    }
+                }
+                else if (text.Length > 0x27 && text.Length < 0x64) {
+                    ddText.Add(Convert.ToByte(0xF0 + text.Length / 0xA));
+                    ddText.Add(Convert.ToByte(0xF0 + text.Length % 0xA));
                     foreach (var bText1 in bText) {
                         ddText.Add(bText1);
                     }

@@ -145,8 +145,8 @@ namespace ZVT.Commands
                             receivingResponse = false;
                             ResponseObject.TransactionState = false;
                             ResponseObject.TransactionCode = retVal[3];
-                            this.StateInformation = ZVTErrorHelper.getError(retVal[4].ToUpper());
-                            log.Error("Zahlung fehlerhaft!\nMeldung vom Hostsystem: " + ZVTErrorHelper.getError(retVal[4].ToUpper()));
+                            this.StateInformation = ZVTErrorHelper.getError(retVal[3].ToUpper());
+                            log.Error("Zahlung fehlerhaft!\nMeldung vom Hostsystem: " + ZVTErrorHelper.getError(retVal[3].ToUpper()));
                             //Fehlercode 0xFF könnte es sich um Fehlerzustand Z2 handeln, der zum Deaktivieren des Terminals führt und ggf. die nächste Transaktion verweigert.
                             if (retVal[3].ToUpper().Equals("FF"))
                                 CommandSocket.Send(ZVTSetup.abort);

@@ -36,6 +36,11 @@ namespace ZVT.Commands
         string _stateinformation = string.Empty;
 
         /// <summary>
+        /// Set once the status enquiry is sent; its completion then ends the registration.
+        /// </summary>
+        private bool _statusRequested = false;
+
+        /// <summary>
         /// forceBlockprinting is passed on, but the TLV container writes the same byte either way.
         /// </summary>
         public ZVTRegister(string password, Commands.APDU.Enums.ZVTConfigBytes configByte, bool fetchStatusFromTerminal = false, bool forceBlockprinting = true)
@@ -126,8 +131,8 @@ namespace ZVT.Commands
                                 log.Info("Währungscode: " + ZVTHelper.GetCurrencyCodeFromTerminal(_responseWithoutFirstItems));
 
                                 // With status fetching on, the loop keeps running and waits for
-                                // the status replies.
-                                if (this.fetchStatusFromTerminal)
+                                // the status replies; the status enquiry is sent once.
+                                if (this.fetchStatusFromTerminal && !_statusRequested)
                                 {
                                     this.GetStatusAndVerisonFromTerminal();
                                 }
@@ -175,7 +180,7 @@ namespace ZVT.Commands
                         var _responseWithoutFirstItems = _response.Skip(3).ToArray();
 
                         //Check auf ENDE DATEN
-                        if (_responseWithoutFirstItems.Contains("19") || _responseWithoutFirstItems.Contains("29"))
+                        if (!_statusRequested && (_responseWithoutFirstItems.Contains("19") || _responseWithoutFirstItems.Contains("29")))
                         {
                             log.Info("Terminal-ID: " + ZVTHelper.GetTerminalID(_responseWithoutFirstItems));
                             log.Info("Währungscode: " + ZVTHelper.GetCurrencyCodeFromTerminal(_responseWithoutFirstItems));
@@ -195,8 +200,8 @@ namespace ZVT.Commands
                         else
                         {
 
-                            // A completion without those entries still counts as a successful
-                            // registration.
+                            // A completion without those entries, or the completion of the status
+                            // enquiry, still counts as a successful registration.
                             this.CommandSocket.Send(ZVTSetup.success);
                             this.TerminalTyp = this.GetECTypByResponseData(_response);
                             log.Debug(this.TerminalTyp.ToString());
@@ -240,6 +245,7 @@ namespace ZVT.Commands
             log.Debug(string.Format("Aktuelle Daten: {0}", ZVTHelper.MakeNice(this.RegisterDataBlock.GetDataBlock())));
             this.CommandSocket.Send(ZVTSetup.success);
             this.CommandSocket.Send(this.BuildStatusByteArray(this.RegisterDataBlock.GetDataBlock()));
+            _statusRequested = true;
 
         }
 

@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 using ZVT.Commands;
 using ZVT.Commands.APDU.Enums;
@@ -29,10 +31,11 @@ namespace ZVT.Tests
             register.Handle();
             Assert.True(register.RegistrationStatus);
 
-            using var ccv = new TerminalStandIn(0, Password, Tid, "S920 2.1");
+            // ")" is the byte 29, the tag of the registration's completion.
+            using var ccv = new TerminalStandIn(0, Password, Tid, "S920 (2.1)");
             ZVT.Utility.ZVTSetup.SetupZVT("127.0.0.1", ccv.Start(), true, null, 5000);
             var withStatus = new ZVTRegister(Password, ZVTConfigBytes.PaymentInputOnTerminalAndPrintByECR, true);
-            withStatus.Handle();
+            Finishes(withStatus.Handle);
             Assert.True(withStatus.RegistrationStatus);
             Assert.Equal(ZVTEcTerminal.CCV, withStatus.TerminalTyp);
         }
@@ -255,7 +258,7 @@ namespace ZVT.Tests
         [Fact]
         public void DisplayText_ShowsTheLines()
         {
-            var lines = new List<string> { "Bitte", "Karte einstecken oder vorhalten" };
+            var lines = new List<string> { "Bitte", "Karte einstecken oder vorhalten", "Bitte warten, die Verbindung wird aufgebaut ..." };
             new ZVTDisplayText(lines).Handle();
             Assert.Equal(lines, Terminal.LastDisplay);
         }
@@ -285,10 +288,22 @@ namespace ZVT.Tests
         }
 
         [Fact]
-        public void Logoff_IsAcknowledged()
+        public void Logoff_IsAcknowledgedAndEndsInASocketErrorWhenTheTerminalHangsUp()
         {
             new ZVTLogoff().Handle();
             Assert.True(Logged("ZVTLogoff Funktion Erfolgreich"));
+
+            var hangsUp = new TcpListener(IPAddress.Loopback, 0);
+            hangsUp.Start();
+            ZVT.Utility.ZVTSetup.SetupZVT("127.0.0.1", ((IPEndPoint)hangsUp.LocalEndpoint).Port, true, null, 5000);
+            var logoff = new ZVTLogoff();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                using var client = hangsUp.AcceptTcpClient();
+                client.GetStream().ReadExactly(new byte[3]);
+            });
+            Finishes(() => Assert.Throws<SocketException>(logoff.Handle));
+            hangsUp.Stop();
         }
         #endregion
     }

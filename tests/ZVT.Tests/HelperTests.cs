@@ -16,6 +16,8 @@ namespace ZVT.Tests
         [Theory]
         [InlineData("12.50", "000000001250")]
         [InlineData("12,50", "000000001250")]
+        [InlineData("12.5", "000000001250")]
+        [InlineData("12", "000000001200")]
         [InlineData("1.05", "000000000105")]
         [InlineData("123.45", "000000012345")]
         [InlineData("1234.56", "000000123456")]
@@ -53,6 +55,12 @@ namespace ZVT.Tests
             Assert.Equal("0042", result.ReceiptNr);
             Assert.Equal("Visa", result.CardName);
             Assert.Equal("Hallo", result.AdditionalText);
+
+            // An unknown tag (3A) has no known length: the fields before it are kept.
+            ZVT.Models.ZVTObject cut = null;
+            TerminalTest.Finishes(() => cut = ZVTHelper.ConvertStringToZVTObject("040f0b2700" + "04000000001250" + "3a0001" + "870042"));
+            Assert.Equal(12.5.ToString("0.##"), cut.Betrag);
+            Assert.Null(cut.ReceiptNr);
         }
 
         [Fact]
@@ -67,6 +75,14 @@ namespace ZVT.Tests
 
             Assert.Equal(ZVTReceiptType.CustomerReceipt, receipt.receiptType);
             Assert.Equal("Hallo\r\nGrün\r\n", receipt.receiptValue);
+
+            // A short block: one-byte lengths, a text container 25, and an unknown tag at the end.
+            string shortTlv = "1f070101" + "2507" + "0705" + Hex("Hallo") + "1f5a0100";
+            string shortBlock = "06" + (shortTlv.Length / 2).ToString("x2") + shortTlv;
+            ZVT.Models.ReceiptObject shortReceipt = null;
+            TerminalTest.Finishes(() => shortReceipt = ZVTHelper.Process06d3Blockprinting("06d3" + (shortBlock.Length / 2).ToString("x2") + shortBlock));
+            Assert.Equal(ZVTReceiptType.MerchantReceipt, shortReceipt.receiptType);
+            Assert.Equal("Hallo\r\n", shortReceipt.receiptValue);
         }
 
         [Fact]

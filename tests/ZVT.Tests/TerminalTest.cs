@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using log4net;
 using log4net.Appender;
 using log4net.Config;
@@ -33,6 +34,9 @@ namespace ZVT.Tests
         }
 
         protected bool Logged(string text) => _log.GetEvents().Any(e => e.RenderedMessage.Contains(text));
+
+        /// <summary>Runs a step that would loop for ever if broken: it must end within ten seconds.</summary>
+        public static void Finishes(Action step) => Assert.True(Task.Run(step).Wait(10000), "läuft endlos");
 
         public void Dispose() => Terminal.Stop();
     }
