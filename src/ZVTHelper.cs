@@ -78,6 +78,11 @@ namespace ZVT
                     // id, for example "29 12 34 56 78" gives "12345678". The index is also kept in
                     // stelle, which GetCurrencyCodeFromTerminal later uses as a lower bound.
                     stelle = Array.FindIndex(returnFromTerminal, x => x.Contains("29"));
+                    if (stelle < 0)
+                    {
+                        stelle = 0;
+                        return String.Empty;
+                    }
                     terminalid = returnFromTerminal[stelle + 1] +
                                         returnFromTerminal[stelle + 2] +
                                         returnFromTerminal[stelle + 3] +
@@ -85,9 +90,9 @@ namespace ZVT
                 }
                 catch (Exception)
                 {
-                    // If no "29" is found, FindIndex returns -1 and the id is read from the tokens
-                    // at positions 0 to 3. An exception here, such as too few tokens after the
-                    // tag, yields an empty string instead.
+                    // Without a "29" the id is empty and the currency lower bound is 0. An
+                    // exception here, such as too few tokens after the tag, yields an empty
+                    // string too.
                     terminalid = String.Empty;
                 }
                 return terminalid;
@@ -263,8 +268,9 @@ namespace ZVT
 
                             case "06d3":
                                 // Block prints (06d3) are only collected here, including their own
-                                // "06d3" header tokens. The header is later used as the split
-                                // point that separates one block from the next.
+                                // "06d3" header tokens. The header, behind a "|" that no hex text
+                                // holds, is later used as the split point between blocks.
+                                blockdruck.Append("|");
                                 for (int i = 0; i < responseData.Length; i++)
                                 {
                                     blockdruck.Append(responseData[i]);
@@ -312,20 +318,20 @@ namespace ZVT
                 var iPrintMethod = command as ZVT.Interfaces.IPrintMethod;
                 if (iPrintMethod != null)
                 {
-                    // Only runs once the loop has ended. Splitting on "06d3" cuts the collected
+                    // Only runs once the loop has ended. Splitting on "|06d3" cuts the collected
                     // hex text back into single print blocks. Process06d3Blockprinting is called
                     // with the header put back in front, because it reads its offsets from the
                     // start of the block.
                     if (blockdruck != null && blockdruck.Length > 0)
                     {
                         List<string> ReceiptBlockAlsoProcessed = new List<string>();
-                        ReceiptBlockAlsoProcessed.AddRange(blockdruck.ToString().Split(new string[] { "06d3" }, StringSplitOptions.None));
+                        ReceiptBlockAlsoProcessed.AddRange(blockdruck.ToString().Split(new string[] { "|06d3" }, StringSplitOptions.None));
                         List<string> ReceiptBlocks = new List<string>();
                         foreach(string s in ReceiptBlockAlsoProcessed)
                         {
                             ReceiptBlocks.Add(s);
                         }
-                        // erster Eintrag einer Liste ist immer ein leerer Eintrag, da split "06d3" zwischen Beginn und 06d3 ist der 0-Eintrag ein ""
+                        // erster Eintrag einer Liste ist immer ein leerer Eintrag, da split "|06d3" zwischen Beginn und |06d3 ist der 0-Eintrag ein ""
                         ReceiptBlocks.RemoveAt(0);
                         foreach (string s in ReceiptBlocks)
                         {

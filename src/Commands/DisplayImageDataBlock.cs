@@ -89,10 +89,10 @@ namespace ZVT.Commands {
             }
             catch (System.Exception) {
                 _log.Error("Angegebenes Bild konnte nicht gefunden werden.");
+                throw;
             }
 
-            // If loading failed, imgFromFile stays null and the save below throws, so a missing
-            // file fails here after it has been logged.
+            // A missing or unreadable file throws above with its own cause, after it has been logged.
             _lengthTagDD = imgToByteArray(imgFromFile).Count;
             _lengthTagDDHex = ToHexString(_lengthTagDD);
 
@@ -108,7 +108,9 @@ namespace ZVT.Commands {
             _lengthTag0F19 = _lengthTag06 + 4;
             _lengthTag0F19Hex = ToHexString(_lengthTag0F19);
 
-            return imgToByteArray(imgFromFile);
+            var imageBytes = imgToByteArray(imgFromFile);
+            imgFromFile.Dispose();
+            return imageBytes;
         }
 
         /// <summary>

@@ -99,10 +99,9 @@ namespace ZVT.Commands
         internal class DiagnosisDatablock : BaseDatablock
         {
             /// <summary>
-            /// Static: each new DiagnosisDatablock overwrites this for all instances, so two
-            /// diagnosis commands alive at once send the action of the last one constructed.
+            /// The action of this command's diagnosis.
             /// </summary>
-            static byte actionByte = 0x01;
+            byte actionByte = 0x01;
 
 
             public DiagnosisDatablock(ZVTDiagnosisType pActionBYte)

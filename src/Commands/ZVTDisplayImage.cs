@@ -71,13 +71,14 @@ namespace ZVT.Commands
         public override void Handle()
         {
 
-            // A missing or unreadable file is logged and nothing is sent. The loaded image is not
-            // disposed, so the file may stay locked.
+            // A missing or unreadable file is logged and nothing is sent. The loaded image is
+            // disposed at once, so the file is not kept locked.
             Image image = null;
 
             try
             {
                  image = Image.FromFile(_filepathImage);
+                 image.Dispose();
             }
             catch (Exception e)
             {

@@ -53,10 +53,9 @@ namespace ZVT.Models
 
                 ZVTCardTyp pReturn = ZVTCardTyp.Undefinert;
 
-                // Enum.TryParse accepts any numeric string, so a number with no named member still
-                // yields that raw value, not Undefinert; on failure the out value is the default,
-                // not the preset Undefinert.
-                Enum.TryParse(id.ToString(), out pReturn);
+                // Enum.TryParse accepts any numeric string, so a number with no named member, and
+                // the 0 of a null or non-hex ID, are turned into Undefinert here.
+                if (!Enum.TryParse(id.ToString(), out pReturn) || !Enum.IsDefined(typeof(ZVTCardTyp), pReturn)) pReturn = ZVTCardTyp.Undefinert;
 
                 return pReturn;
             }
