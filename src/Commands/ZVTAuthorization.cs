@@ -32,8 +32,8 @@ namespace ZVT.Commands
         #endregion
 
         #region Byte Arrays
-        private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _registrationInstr = ZVTInstr.Authorization;
+        private readonly ZVTClasses _authorizationClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _authorizationInstr = ZVTInstr.Authorization;
         #endregion
 
         #region Properties
@@ -52,8 +52,8 @@ namespace ZVT.Commands
         /// <param name="PaymentType">type of payment</param>
         public ZVTAuthorization(string betrag, ZVTEcTerminal TerminalType, ZVTPaymentType PaymentType)
         {
-            ControlField.CLASS = _registrationClass;
-            ControlField.INSTR = _registrationInstr;
+            ControlField.CLASS = _authorizationClass;
+            ControlField.INSTR = _authorizationInstr;
             AuthDatablock = new BookDataBlock(betrag, TerminalType, PaymentType);
         }
         #endregion
@@ -79,10 +79,10 @@ namespace ZVT.Commands
         private void GetResponse()
         {
             bool receivingResponse = true;
-            bool isMerchantReceipt = false;
+            bool isCustomerReceipt = false;
             string kundenBeleg;
             string haendlerBeleg;
-            string rString;
+            string swap;
             
 
             while (receivingResponse)
@@ -158,7 +158,7 @@ namespace ZVT.Commands
                             // The flag is from the previous block, so the newline separator goes
                             // to the receipt the last block went to; the first block always starts
                             // on the merchant buffer.
-                            if (isMerchantReceipt == true)
+                            if (isCustomerReceipt == true)
                             {
                                 ReceiptCustomer.Append("\n");
                             }
@@ -176,17 +176,16 @@ namespace ZVT.Commands
                                     receiptPayLoad += retVal[i];   
 
                                 // Once a block with type 81 is seen the flag stays set, so every
-                                // later block goes to ReceiptCustomer; the names are reversed and
-                                // the swap at the end relies on this.
+                                // later block goes to ReceiptCustomer.
                                 if (retVal[3].Equals("81"))
-                                    isMerchantReceipt = true;
+                                    isCustomerReceipt = true;
                             }
                             catch (Exception ex)
                             {
 
                             }
 
-                            if (isMerchantReceipt)
+                            if (isCustomerReceipt)
                                 ReceiptCustomer.Append(ZVTHelper.hexToAscii(receiptPayLoad));
                             else
                                 ReceiptMerchant.Append(ZVTHelper.hexToAscii(receiptPayLoad));
@@ -196,25 +195,25 @@ namespace ZVT.Commands
                         case "06d3": // TLV container with extended length fields
 
                             CommandSocket.Send(ZVTSetup.success);
-                            string _payload2 = "";
+                            string blockPayload = "";
 
                             for (int i = 4; i < retVal.Length; i++)
-                                _payload2 += retVal[i];
+                                blockPayload += retVal[i];
 
-                                log.Debug(_payload2);
+                                log.Debug(blockPayload);
 
                                 // Process06d3Blockprinting is called again for each append,
                                 // parsing the same payload twice.
-                                switch (ZVTHelper.Process06d3Blockprinting(_payload2).receiptType)
+                                switch (ZVTHelper.Process06d3Blockprinting(blockPayload).receiptType)
                                 {
                                     case ZVTReceiptType.MerchantReceipt:
-                                        ReceiptMerchant.Append("\n\n" + ZVTHelper.Process06d3Blockprinting(_payload2).receiptValue);
+                                        ReceiptMerchant.Append("\n\n" + ZVTHelper.Process06d3Blockprinting(blockPayload).receiptValue);
                                         break;
                                     case ZVTReceiptType.CustomerReceipt:
-                                        ReceiptCustomer.Append("\n\n" + ZVTHelper.Process06d3Blockprinting(_payload2).receiptValue);
+                                        ReceiptCustomer.Append("\n\n" + ZVTHelper.Process06d3Blockprinting(blockPayload).receiptValue);
                                         break;
                                     case ZVTReceiptType.AdministrationReceipt:
-                                        ReceiptMerchant.Append("\n\n" + ZVTHelper.Process06d3Blockprinting(_payload2).receiptValue);
+                                        ReceiptMerchant.Append("\n\n" + ZVTHelper.Process06d3Blockprinting(blockPayload).receiptValue);
                                         break;
                                 }
                             break;
@@ -233,7 +232,7 @@ namespace ZVT.Commands
 
             kundenBeleg = ReceiptCustomer.ToString();
             haendlerBeleg = ReceiptMerchant.ToString();
-            rString = string.Empty;
+            swap = string.Empty;
 
             // If any customer marker appears in the merchant text the two receipts are swapped
             // once; the first match ends the search.
@@ -241,9 +240,9 @@ namespace ZVT.Commands
             {
                 if (haendlerBeleg.ToString().Contains(ZVTSetup.KundenVorlage[i]))
                 {
-                    rString = haendlerBeleg;
+                    swap = haendlerBeleg;
                     haendlerBeleg = kundenBeleg;
-                    kundenBeleg = rString;
+                    kundenBeleg = swap;
                     break;
                 }
             }

@@ -33,8 +33,8 @@ namespace ZVT.Commands
         #endregion
 
         #region Byte Arrays
-        private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _registrationInstr = ZVTInstr.Authorization;
+        private readonly ZVTClasses _authorizationClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _authorizationInstr = ZVTInstr.Authorization;
         #endregion
 
         #region Properties
@@ -53,8 +53,8 @@ namespace ZVT.Commands
         {
             // CLASS and INSTR are set before the data block exists; GetAPDUBlock reads both, so
             // they must stay set in the constructor.
-            ControlField.CLASS = _registrationClass;
-            ControlField.INSTR = _registrationInstr;
+            ControlField.CLASS = _authorizationClass;
+            ControlField.INSTR = _authorizationInstr;
             AuthDatablock = new BookDataBlock(betrag, TerminalType, PaymentType);
             log.Warn("+--------------------------------------------------------------+");
             log.Warn("|            !!!! WARNUNG - WARNUNG - WARNUNG !!!!             |");

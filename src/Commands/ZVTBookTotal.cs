@@ -30,8 +30,8 @@ namespace ZVT.Commands
         #endregion
 
         #region Byte Arrays
-        private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _registrationInstr = ZVTInstr.BookTotal;
+        private readonly ZVTClasses _bookTotalClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _bookTotalInstr = ZVTInstr.BookTotal;
         #endregion
 
         #region Properties
@@ -44,8 +44,8 @@ namespace ZVT.Commands
     
         public ZVTBookTotal(string betrag, int receiptNo, ZVTPaymentType paymentType, string password, ZVTEcTerminal ecTerminal)
         {
-            ControlField.CLASS = _registrationClass;
-            ControlField.INSTR = _registrationInstr;
+            ControlField.CLASS = _bookTotalClass;
+            ControlField.INSTR = _bookTotalInstr;
             // Password is given to the data block only; the block stores it in the inherited
             // Password property.
             bookTotal = new ZVTBookTotalDataBlock(betrag, receiptNo, paymentType, password, ecTerminal);

@@ -33,8 +33,8 @@ namespace ZVT.Commands
         #endregion
 
         #region Byte Arrays
-        private readonly ZVTClasses _printEMVConfigClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _printEMVConfigInstr = ZVTInstr.Diagnosis;
+        private readonly ZVTClasses _diagnosisClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _diagnosisInstr = ZVTInstr.Diagnosis;
         #endregion
 
         #region Properties
@@ -49,8 +49,8 @@ namespace ZVT.Commands
         /// <param name="action">Print OR Abort Print</param>
         public ZVTDiagnosis(ZVTDiagnosisType action)
         {
-            ControlField.CLASS = _printEMVConfigClass;
-            ControlField.INSTR = _printEMVConfigInstr;
+            ControlField.CLASS = _diagnosisClass;
+            ControlField.INSTR = _diagnosisInstr;
             _printDiagnosisDatablock = new DiagnosisDatablock(action);
         }
 
@@ -104,9 +104,9 @@ namespace ZVT.Commands
             byte actionByte = 0x01;
 
 
-            public DiagnosisDatablock(ZVTDiagnosisType pActionBYte)
+            public DiagnosisDatablock(ZVTDiagnosisType pActionByte)
             {
-                actionByte = (byte)pActionBYte;
+                actionByte = (byte)pActionByte;
             }
 
             public override List<byte> GetDataBlock()

@@ -33,8 +33,8 @@ namespace ZVT.Commands
         #endregion
 
         #region Byte Arrays
-        private readonly ZVTClasses _displayTextClass = ZVTClasses.DisplayImage;
-        private readonly ZVTInstr _displayTextInstr = ZVTInstr.DisplayImage;
+        private readonly ZVTClasses _displayImageClass = ZVTClasses.DisplayImage;
+        private readonly ZVTInstr _displayImageInstr = ZVTInstr.DisplayImage;
         #endregion
 
         #region Properties
@@ -45,8 +45,8 @@ namespace ZVT.Commands
 
         public ZVTDisplayImage(string filepath)
         {
-            ControlField.CLASS = _displayTextClass;
-            ControlField.INSTR = _displayTextInstr;
+            ControlField.CLASS = _displayImageClass;
+            ControlField.INSTR = _displayImageInstr;
             _filepathImage = filepath;
             _displayDataBlock = new DisplayImageDataBlock(filepath, log);
         }

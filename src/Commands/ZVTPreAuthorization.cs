@@ -20,8 +20,8 @@ namespace ZVT.Commands {
     public class ZVTPreAuthorization : RequestCommand, INotifyPropertyChanged, IPrintMethod {
         private static readonly object _lock = new object();
 
-        private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _registrationInstr = ZVTInstr.PreAuthorization;
+        private readonly ZVTClasses _preAuthorizationClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _preAuthorizationInstr = ZVTInstr.PreAuthorization;
 
         private BookDataBlock AuthDatablock { get; set; }
 
@@ -30,8 +30,8 @@ namespace ZVT.Commands {
         /// </summary>
         /// <param name="betrag">Amount to Pre-Authorization</param>
         public ZVTPreAuthorization(string betrag, ZVTEnums.ZVTEcTerminal TerminalType, ZVTEnums.ZVTPaymentType PaymentType) {
-            ControlField.CLASS = _registrationClass;
-            ControlField.INSTR = _registrationInstr;
+            ControlField.CLASS = _preAuthorizationClass;
+            ControlField.INSTR = _preAuthorizationInstr;
             AuthDatablock = new BookDataBlock(betrag, TerminalType, PaymentType);
         }
 

@@ -19,8 +19,8 @@ namespace ZVT.Commands {
     public class ZVTPreAuthorizationReversal : RequestCommand, INotifyPropertyChanged, IPrintMethod {
         private static readonly object _lock = new object();
 
-        private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _registrationInstr = ZVTInstr.PreAuthorizationReversal;
+        private readonly ZVTClasses _preAuthorizationReversalClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _preAuthorizationReversalInstr = ZVTInstr.PreAuthorizationReversal;
         
         private ZVTPreAuthorizationReversalDataBlock reversal { get; set; }
 
@@ -33,8 +33,8 @@ namespace ZVT.Commands {
 
 
         public ZVTPreAuthorizationReversal(string betrag, long receiptNo, ZVTEnums.ZVTPaymentType paymentType, string password, ZVTEnums.ZVTEcTerminal ecTerminal) {
-            ControlField.CLASS = _registrationClass;
-            ControlField.INSTR = _registrationInstr;
+            ControlField.CLASS = _preAuthorizationReversalClass;
+            ControlField.INSTR = _preAuthorizationReversalInstr;
             reversal = new ZVTPreAuthorizationReversalDataBlock(betrag, receiptNo, paymentType, password, ecTerminal);
         }
 

@@ -18,7 +18,7 @@ namespace ZVT.Commands {
         private readonly ZVTClasses _printEMVConfigClass = ZVTClasses.DisplayImage;
         private readonly ZVTInstr _printEMVConfigInstr = ZVTInstr.PrintEMVConfig;
 
-        private EndOfDayDataBlock _printEMVConfigDataBlock { get; set; }
+        private PrintEMVConfigDataBlock _printEMVConfigDataBlock { get; set; }
 
         /// <summary>
         /// Print EMV configuration on terminal
@@ -27,7 +27,7 @@ namespace ZVT.Commands {
         public ZVTPrintEMVConfig(string password) {
             ControlField.CLASS = _printEMVConfigClass;
             ControlField.INSTR = _printEMVConfigInstr;
-            _printEMVConfigDataBlock = new EndOfDayDataBlock(password);
+            _printEMVConfigDataBlock = new PrintEMVConfigDataBlock(password);
         }
 
         public override List<byte> GetAPDUBlock() {
@@ -71,11 +71,11 @@ namespace ZVT.Commands {
             private static readonly ILog log = LogManager.GetLogger("ZVTEndOfDay");
 
         /// <summary>
-        /// This is a separate nested type from ZVTEndOfDay.EndOfDayDataBlock. It has the same
-        /// password-only layout but no terminal type.
+        /// It has the same password-only layout as ZVTEndOfDay.EndOfDayDataBlock, but no terminal
+        /// type.
         /// </summary>
-        internal class EndOfDayDataBlock : BaseDatablock {
-            public EndOfDayDataBlock(string password) {
+        internal class PrintEMVConfigDataBlock : BaseDatablock {
+            public PrintEMVConfigDataBlock(string password) {
                 Password = password;
             }
 

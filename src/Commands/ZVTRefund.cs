@@ -29,16 +29,16 @@ namespace ZVT.Commands
 
         private static readonly object _lock = new object();
 
-        private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _registrationInstr = ZVTInstr.Refund;
+        private readonly ZVTClasses _refundClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _refundInstr = ZVTInstr.Refund;
 
         /// <summary>
         /// betrag is the amount as a string, converted by the BookDataBlock base class.
         /// </summary>
         public ZVTRefund(string betrag, string password)
         {
-            this.ControlField.CLASS = _registrationClass;
-            this.ControlField.INSTR = _registrationInstr;
+            this.ControlField.CLASS = _refundClass;
+            this.ControlField.INSTR = _refundInstr;
             this._refundDataBlock = new RefundDataBlock(password, betrag, ZVTEcTerminal.WorlineXenta, ZVTPaymentType.Undefiniert);
         }
         public override List<byte> GetAPDUBlock()

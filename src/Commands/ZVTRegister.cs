@@ -134,7 +134,7 @@ namespace ZVT.Commands
                                 // the status replies; the status enquiry is sent once.
                                 if (this.fetchStatusFromTerminal && !_statusRequested)
                                 {
-                                    this.GetStatusAndVerisonFromTerminal();
+                                    this.GetStatusAndVersionFromTerminal();
                                 }
                                 else
                                 {
@@ -187,7 +187,7 @@ namespace ZVT.Commands
 
                             if (this.fetchStatusFromTerminal)
                             {
-                                this.GetStatusAndVerisonFromTerminal();
+                                this.GetStatusAndVersionFromTerminal();
                             }
                             else
                             {
@@ -239,7 +239,7 @@ namespace ZVT.Commands
 
         }
 
-        private void GetStatusAndVerisonFromTerminal()
+        private void GetStatusAndVersionFromTerminal()
         {
             log.Info("Rufe Status und Softwareversion von Terminal ab...");
             log.Debug(string.Format("Aktuelle Daten: {0}", ZVTHelper.MakeNice(this.RegisterDataBlock.GetDataBlock())));

@@ -27,13 +27,13 @@ namespace ZVT.Commands
 
         private static readonly object _lock = new object();
 
-        private readonly ZVTClasses _registrationClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _registrationInstr = ZVTInstr.Reversal;
+        private readonly ZVTClasses _reversalClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _reversalInstr = ZVTInstr.Reversal;
 
         public ZVTReversal(string betrag, int receiptNo, ZVTPaymentType paymentType, string password, ZVTEcTerminal ecTerminal)
         {
-            this.ControlField.CLASS = _registrationClass;
-            this.ControlField.INSTR = _registrationInstr;
+            this.ControlField.CLASS = _reversalClass;
+            this.ControlField.INSTR = _reversalInstr;
             this.reversal = new ReversalDataBlock(betrag, receiptNo, paymentType, password,ecTerminal);
         }
         public override List<byte> GetAPDUBlock()

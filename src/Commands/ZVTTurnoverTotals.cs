@@ -22,16 +22,16 @@ namespace ZVT.Commands
         public StringBuilder ReceiptMerchant { get; set; } = new StringBuilder();
         public StringBuilder ReceiptCustomer { get; set; } = new StringBuilder();
 
-        private readonly ZVTClasses _endOfDayClass = ZVTClasses.Registration;
-        private readonly ZVTInstr _endOfDayInstr = ZVTInstr.TurnoverTotals;
+        private readonly ZVTClasses _turnoverTotalsClass = ZVTClasses.Registration;
+        private readonly ZVTInstr _turnoverTotalsInstr = ZVTInstr.TurnoverTotals;
 
-        private TurnoverTotalsDataBlock _turnoverTotalesDataBlock { get; set; }
+        private TurnoverTotalsDataBlock _turnoverTotalsDataBlock { get; set; }
 
         public ZVTTurnoverTotals(string password, ZVTEcTerminal ecTyp)
         {
-            this.ControlField.CLASS = this._endOfDayClass;
-            this.ControlField.INSTR = this._endOfDayInstr;
-            this._turnoverTotalesDataBlock = new TurnoverTotalsDataBlock(password, ecTyp);
+            this.ControlField.CLASS = this._turnoverTotalsClass;
+            this.ControlField.INSTR = this._turnoverTotalsInstr;
+            this._turnoverTotalsDataBlock = new TurnoverTotalsDataBlock(password, ecTyp);
         }
 
         public override List<byte> GetAPDUBlock()
@@ -48,7 +48,7 @@ namespace ZVT.Commands
             result.Add(this.Length);
 
             // Daten
-            result.AddRange(this._turnoverTotalesDataBlock.GetDataBlock());
+            result.AddRange(this._turnoverTotalsDataBlock.GetDataBlock());
 
             // Update LengthByte
             this.EditLength(ref result);
