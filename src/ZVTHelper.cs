@@ -54,7 +54,7 @@ namespace ZVT
                 List<string> bytestr = new List<string>();
                 foreach (byte b in lists)
                 {
-                    String hexOutput = Convert.ToString(int.Parse(b.ToString()), 16);
+                    String hexOutput = Convert.ToString(b, 16);
                     // Convert.ToString(…, 16) drops the leading zero, so values below 0x10 are
                     // padded back to two characters.
                     if (hexOutput.Length < 2) hexOutput = "0" + hexOutput;
@@ -233,14 +233,14 @@ namespace ZVT
                                 // A 06d1 line is only recorded when the command collects receipts.
                                 // Every other command still acknowledges the line but drops its
                                 // text.
-                                IPrintMethod commandd1 = command as ZVT.Interfaces.IPrintMethod;
-                                if (commandd1 != null)
+                                IPrintMethod printCommand = command as ZVT.Interfaces.IPrintMethod;
+                                if (printCommand != null)
                                 {
                                     // The line break is added before the target receipt switches.
                                     // This means a line that carries the 81 marker still starts a
                                     // new line on the merchant receipt, while its text goes to the
                                     // customer receipt.
-                                    if (receiptCustomer) commandd1.ReceiptCustomer.Append("\n"); else commandd1.ReceiptMerchant.Append("\n");
+                                    if (receiptCustomer) printCommand.ReceiptCustomer.Append("\n"); else printCommand.ReceiptMerchant.Append("\n");
                                     string stringD1 = String.Empty;
                                     try
                                     {
@@ -261,7 +261,7 @@ namespace ZVT
                                     }
                                     // If the packet has fewer than four tokens, stringD1 stays
                                     // empty and only the line break added above is recorded.
-                                    if (receiptCustomer) commandd1.ReceiptCustomer.Append(hexToAscii(stringD1)); else commandd1.ReceiptMerchant.Append(hexToAscii(stringD1));
+                                    if (receiptCustomer) printCommand.ReceiptCustomer.Append(hexToAscii(stringD1)); else printCommand.ReceiptMerchant.Append(hexToAscii(stringD1));
                                 }
                                 CommandSocket.Send(ZVTSetup.success);
                                 break;
@@ -324,13 +324,8 @@ namespace ZVT
                     // start of the block.
                     if (blockdruck != null && blockdruck.Length > 0)
                     {
-                        List<string> ReceiptBlockAlsoProcessed = new List<string>();
-                        ReceiptBlockAlsoProcessed.AddRange(blockdruck.ToString().Split(new string[] { "|06d3" }, StringSplitOptions.None));
                         List<string> ReceiptBlocks = new List<string>();
-                        foreach(string s in ReceiptBlockAlsoProcessed)
-                        {
-                            ReceiptBlocks.Add(s);
-                        }
+                        ReceiptBlocks.AddRange(blockdruck.ToString().Split(new string[] { "|06d3" }, StringSplitOptions.None));
                         // erster Eintrag einer Liste ist immer ein leerer Eintrag, da split "|06d3" zwischen Beginn und |06d3 ist der 0-Eintrag ein ""
                         ReceiptBlocks.RemoveAt(0);
                         foreach (string s in ReceiptBlocks)
@@ -353,7 +348,6 @@ namespace ZVT
                         // Clears the static buffer so the next command does not inherit this
                         // command's block prints.
                         blockdruck.Clear();
-                        ReceiptBlockAlsoProcessed.Clear();
                     }
                 }
                 // Shuts the socket down in both directions once the conversation is over. The
@@ -361,30 +355,29 @@ namespace ZVT
                 CommandSocket.Shutdown(SocketShutdown.Both);
 
 
-                var ipm = command as IPrintMethod;
-                if (ipm != null)
+                if (iPrintMethod != null)
                 {
                     // Der Kundenbeleg wird normalerweise im Ergebnisstring hinter dem Händlerbeleg gesendet
                     // Es gibt aber einzelne Geräte, wie z.B. den SP30 bei denen die Reihenfolge anders herum ist
                     // mit dieser Prüfung lässt sich das dann korrigieren
-                    string cBeleg = ipm.ReceiptCustomer.ToString();
-                    string hBeleg = ipm.ReceiptMerchant.ToString();
-                    string bag = String.Empty;
+                    string cBeleg = iPrintMethod.ReceiptCustomer.ToString();
+                    string hBeleg = iPrintMethod.ReceiptMerchant.ToString();
+                    string swap = String.Empty;
                     // If the merchant receipt contains any of the text markers in KundenVorlage,
                     // the two receipts are swapped. Only one swap is done, however many markers
                     // match.
                     for (int i = 0; i < ZVTSetup.KundenVorlage.Length; i++)
                     {
-                        if (hBeleg.ToString().Contains(ZVTSetup.KundenVorlage[i]))
+                        if (hBeleg.Contains(ZVTSetup.KundenVorlage[i]))
                         {
-                            bag = hBeleg;
+                            swap = hBeleg;
                             hBeleg = cBeleg;
-                            cBeleg = bag;
+                            cBeleg = swap;
                             break;
                         }
                     }
-                    ipm.ReceiptMerchant.Clear().Append(hBeleg);
-                    ipm.ReceiptCustomer.Clear().Append(cBeleg);
+                    iPrintMethod.ReceiptMerchant.Clear().Append(hBeleg);
+                    iPrintMethod.ReceiptCustomer.Clear().Append(cBeleg);
                 }
             }
 
@@ -590,18 +583,16 @@ namespace ZVT
                     belegbetrag = new string[] { amountString, "00" };
                 }
 
-                // The names are swapped: hinter holds the euro digits and vor holds the cents
-                // digits.
-                string hinter = belegbetrag[0];
-                string vor = belegbetrag[1].PadRight(2, '0');
+                string vor = belegbetrag[0];
+                string hinter = belegbetrag[1].PadRight(2, '0');
 
                 // Reading "50" as hex gives 0x50, which is the BCD byte for 50 cents. A single
                 // cents digit is tenths, so "5" is padded to "50" above.
-                intAfterSeperator = Convert.ToInt32(vor, 16);
-                intBeforeSeperator = Convert.ToInt32(hinter, 16);
-                lengthOfAmount = int.Parse(hinter);
+                intAfterSeperator = Convert.ToInt32(hinter, 16);
+                intBeforeSeperator = Convert.ToInt32(vor, 16);
+                lengthOfAmount = int.Parse(vor);
 
-                char[] ba = hinter.ToCharArray();
+                char[] ba = vor.ToCharArray();
                 // Right-aligns the euro digits into the bytes before the cents, one digit pair per
                 // byte. For example, "123" becomes 00 00 00 01 23.
                 if (ba.Length == 1)
@@ -672,9 +663,8 @@ namespace ZVT
             {
                 // Joins the tokens into one hex string, so the search below works in steps of two
                 // characters, one byte at a time.
-                StringBuilder leHexStr = new StringBuilder(String.Join("", str));
-                StringBuilder leAscii = new StringBuilder();
-                string hexStr = leHexStr.ToString();
+                StringBuilder statusText = new StringBuilder();
+                string hexStr = String.Join("", str);
                 string tlvContainer = "";
                 Boolean gefunden = false;
                 int indexTLV = 0;
@@ -731,7 +721,7 @@ namespace ZVT
                                         tlvContainer = tlvContainer.Substring(4 + len * 2);
                                         continue;
                                     }
-                                    leAscii.Append(hexToAscii(tlvContainer.MySubString(4, 4 + len * 2)) + "\r\n");
+                                    statusText.Append(hexToAscii(tlvContainer.MySubString(4, 4 + len * 2)) + "\r\n");
                                 }
                                 tlvContainer = tlvContainer.Substring(4 + len * 2);
                             }
@@ -746,7 +736,7 @@ namespace ZVT
                         }
                     }
                 }
-                return leAscii.ToString();
+                return statusText.ToString();
             }
 
             /// <summary>
@@ -777,7 +767,7 @@ namespace ZVT
                 ZVTObject zvtObject = new ZVTObject();
                 ArrayList tagsToLook = new ArrayList();
                 ArrayList journal = new ArrayList();
-                bool f = true;
+                bool moreTags = true;
                 // Takes the result code (tag 27) off the front first, so the loop below starts at
                 // the first data tag.
                 zvtObject.ReturnCode = GetReturnCode(ref hexString, journal);
@@ -812,17 +802,16 @@ namespace ZVT
                 // Walks the string tag by tag. The loop stops when a branch has used up the whole
                 // string, or when it reaches a tag not in the list, such as 06, where the TLV
                 // container begins: an unknown tag's length is not known, so nothing after it is read.
-                while (f)
+                while (moreTags)
                 {
-                    string te = hexString.MySubString(0, 2);
-                    if (!tagsToLook.Cast<string>().Any(s => s.Split(':')[0].Equals(te, StringComparison.InvariantCultureIgnoreCase))) break;
+                    string tag = hexString.MySubString(0, 2);
+                    if (!tagsToLook.Cast<string>().Any(s => s.Split(':')[0].Equals(tag, StringComparison.InvariantCultureIgnoreCase))) break;
                     foreach (string s in tagsToLook)
                     {
                         // Tags are compared without regard to case, because the input is lowercase
                         // while the table is uppercase.
-                        if (s.Split(':')[0].Equals(te, StringComparison.InvariantCultureIgnoreCase))
+                        if (s.Split(':')[0].Equals(tag, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            string[] zt = s.Split(':');
                             if (s.Split(':')[2].Equals("BCD"))
                             {
                                 int laenge = int.Parse(s.Split(':')[3]);
@@ -847,10 +836,10 @@ namespace ZVT
                                 hexString = hexString.Substring(2 + laenge * 2);
                                 if (hexString == "")
                                 {
-                                    f = false;
+                                    moreTags = false;
                                     break;
                                 }
-                                te = hexString.MySubString(0, 2);
+                                tag = hexString.MySubString(0, 2);
                             }
                             else if (s.Split(':')[2].Equals("LLVAR"))
                             {
@@ -872,10 +861,10 @@ namespace ZVT
                                 hexString = hexString.Substring(6 + laenge * 2);
                                 if (hexString == "")
                                 {
-                                    f = false;
+                                    moreTags = false;
                                     break;
                                 }
-                                te = hexString.MySubString(0, 2);
+                                tag = hexString.MySubString(0, 2);
                             }
                             else if (s.Split(':')[2].Equals("LLLVAR"))
                             {
@@ -889,82 +878,80 @@ namespace ZVT
                                 hexString = hexString.Substring(8 + laenge * 2);
                                 if (hexString == "")
                                 {
-                                    f = false;
+                                    moreTags = false;
                                     break;
                                 }
-                                te = hexString.MySubString(0, 2);
+                                tag = hexString.MySubString(0, 2);
                             }
                             else if (s.Split(':')[2].Equals("BIN"))
                             {
                                 // Fixed-length binary values are kept as hex text. Tags 8A and 8C
                                 // are both written to CardTypeID, so whichever comes later wins.
                                 int laenge = int.Parse(s.Split(':')[3]);
-                                string teststring = hexString.MySubString(2, 2 + laenge * 2);
-                                if (s.Split(':')[0].Equals("BA")) zvtObject.AIDPar = teststring;
-                                else if (s.Split(':')[0].Equals("8A")) zvtObject.CardTypeID = teststring;
-                                else if (s.Split(':')[0].Equals("8C")) zvtObject.CardTypeID = teststring;
+                                string value = hexString.MySubString(2, 2 + laenge * 2);
+                                if (s.Split(':')[0].Equals("BA")) zvtObject.AIDPar = value;
+                                else if (s.Split(':')[0].Equals("8A")) zvtObject.CardTypeID = value;
+                                else if (s.Split(':')[0].Equals("8C")) zvtObject.CardTypeID = value;
                                 hexString = hexString.Substring(2 + laenge * 2);
                                 if (hexString == "")
                                 {
-                                    f = false;
+                                    moreTags = false;
                                     break;
                                 }
-                                te = hexString.MySubString(0, 2);
+                                tag = hexString.MySubString(0, 2);
                             }
                             else if (s.Split(':')[2].Equals("ASCII"))
                             {
                                 int laenge = int.Parse(s.Split(':')[3]);
                                 // Fixed-length text values are decoded with hexToAscii, which
                                 // drops control bytes and maps the umlaut codes.
-                                string zuten = hexToAscii(hexString.MySubString(2, 2 + laenge * 2));
-                                if (s.Split(':')[0].Equals("3B")) zvtObject.AID = zuten;
-                                if (s.Split(':')[0].Equals("2A")) zvtObject.VUNumber = zuten;
+                                string text = hexToAscii(hexString.MySubString(2, 2 + laenge * 2));
+                                if (s.Split(':')[0].Equals("3B")) zvtObject.AID = text;
+                                if (s.Split(':')[0].Equals("2A")) zvtObject.VUNumber = text;
                                 hexString = hexString.Substring(2 + laenge * 2);
                                 if (hexString == "")
                                 {
-                                    f = false;
+                                    moreTags = false;
                                     break;
                                 }
-                                te = hexString.MySubString(0, 2);
+                                tag = hexString.MySubString(0, 2);
                             }
                             else if (s.Split(':')[2].Equals("LLVARASCII"))
                             {
-                                string taf = "";
                                 string one = hexString.MySubString(2, 4).Replace("f", "");
                                 string two = hexString.MySubString(4, 6).Replace("f", "");
                                 int laenge = int.Parse(one + two);
                                 // The card name is decoded and skipped over, but it is not stored.
-                                taf = hexToAscii(hexString.MySubString(6, 6 + laenge * 2));
+                                string cardName = hexToAscii(hexString.MySubString(6, 6 + laenge * 2));
                                 hexString = hexString.Substring(6 + laenge * 2);
                                 if (hexString == "")
                                 {
-                                    f = false;
+                                    moreTags = false;
                                     break;
                                 }
-                                te = hexString.MySubString(0, 2);
+                                tag = hexString.MySubString(0, 2);
                             }
                             else if (s.Split(':')[2].Equals("LLLVARASCII"))
                             {
-                                string taf = "";
                                 string one = hexString.MySubString(2, 4).Replace("f", "");
                                 string two = hexString.MySubString(4, 6).Replace("f", "");
                                 string three = hexString.MySubString(6, 8).Replace("f", "");
                                 int laenge = int.Parse(one + two + three);
-                                taf = hexToAscii(hexString.MySubString(8, 8 + laenge * 2));
+                                string additionalText = hexToAscii(hexString.MySubString(8, 8 + laenge * 2));
                                 // Only tag 3C is stored, as AdditionalText.
-                                if (s.Split(':')[0].Equals("3C")) zvtObject.AdditionalText = hexToAscii(hexString.MySubString(8, 8 + laenge * 2));
+                                if (s.Split(':')[0].Equals("3C")) zvtObject.AdditionalText = additionalText;
                                 hexString = hexString.Substring(8 + laenge * 2);
                                 if (hexString == "")
                                 {
-                                    f = false;
+                                    moreTags = false;
                                     break;
                                 }
-                                te = hexString.MySubString(0, 2);
+                                tag = hexString.MySubString(0, 2);
                             }
                         }
-                        else if (te.Equals("06"))
+                        else if (tag.Equals("06"))
                         {
-                            f = false;
+                            moreTags = false;
                             break;
                         }
                     }
@@ -1118,7 +1105,7 @@ namespace ZVT
                 }
 
                 bool isContainer = true;
-                bool v = true;
+                bool moreElements = true;
                 while (isContainer)
                 {
                     // If no 06 is found, tlvContainer stays empty and the block gives empty text
@@ -1129,7 +1116,7 @@ namespace ZVT
                     string beforePass = tlvContainer;
                     foreach (string s in tagsToLook)
                     {
-                        if (!v) break;
+                        if (!moreElements) break;
                         // If the front of the container matches none of the known tags, nothing is
                         // consumed, and the parse ends after this pass.
                         if (tlvContainer.MySubString(0, 4).Equals(s.Split(':')[0]) || tlvContainer.MySubString(0, 2).Equals(s.Split(':')[0]))
@@ -1181,7 +1168,7 @@ namespace ZVT
                                         tlvContainer = tlvContainer.Substring(6);
                                         if (tlvContainer.Length == 0)
                                         {
-                                            v = false;
+                                            moreElements = false;
                                             isContainer = false;
                                             break;
                                         }
@@ -1205,7 +1192,7 @@ namespace ZVT
                                             tlvContainer = tlvContainer.Substring(4);
                                         break;
                                     }
-                                    v = false;
+                                    moreElements = false;
                                     isContainer = false;
                                     break;
                                 case "07": // reiner Text - kann mehrere Zeilen enthalten
