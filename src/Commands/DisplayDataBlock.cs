@@ -32,34 +32,34 @@ namespace ZVT.Commands {
             var ddText = new List<byte>();
             var j = 1;
             foreach (var text in displayText) {
-                ddText.Add((byte)Convert.ToInt32(ToHexString(0xF0 + j), 16));
+                ddText.Add((byte)(0xF0 + j));
                 var bText = System.Text.Encoding.ASCII.GetBytes(text);
                 // Lengths are in characters, but the written bytes come from ASCII, where each
                 // non-ASCII character becomes one '?', so the counts still match.
                 if (text.Length < 0xA) {
                     ddText.Add(0xF0);
-                    ddText.Add(Convert.ToByte(Convert.ToInt32(ToHexString(0xF0 + text.Length), 16)));
+                    ddText.Add(Convert.ToByte(0xF0 + text.Length));
                     foreach (var bText1 in bText) {
                         ddText.Add(bText1);
                     }
                 }
                 else if (text.Length > 0x9 && text.Length < 0x14) {
                     ddText.Add(0xF1);
-                    ddText.Add(Convert.ToByte(Convert.ToInt32(ToHexString(0xF0 + text.Length - 0xA), 16)));
+                    ddText.Add(Convert.ToByte(0xF0 + text.Length - 0xA));
                     foreach (var bText1 in bText) {
                         ddText.Add(bText1);
                     }
                 }
                 else if (text.Length > 0x13 && text.Length < 0x1E) {
                     ddText.Add(0xF2);
-                    ddText.Add(Convert.ToByte(Convert.ToInt32(ToHexString(0xF0 + text.Length - 0x14), 16)));
+                    ddText.Add(Convert.ToByte(0xF0 + text.Length - 0x14));
                     foreach (var bText1 in bText) {
                         ddText.Add(bText1);
                     }
                 }
                 else if (text.Length > 0x1D && text.Length < 0x28) {
                     ddText.Add(0xF3);
-                    ddText.Add(Convert.ToByte(Convert.ToInt32(ToHexString(0xF0 + text.Length - 0x1E), 16)));
+                    ddText.Add(Convert.ToByte(0xF0 + text.Length - 0x1E));
                     foreach (var bText1 in bText) {
                         ddText.Add(bText1);
                     }
@@ -74,11 +74,6 @@ namespace ZVT.Commands {
                 j++;
             }
             return ddText; 
-        }
-
-        public static string ToHexString(int decValue) {
-            var hexValue = decValue.ToString("X");
-            return hexValue;
         }
 
         public override List<byte> GetTLVContainer() {

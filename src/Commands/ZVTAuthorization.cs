@@ -238,7 +238,7 @@ namespace ZVT.Commands
             // once; the first match ends the search.
             for (int i = 0; i < ZVTSetup.KundenVorlage.Length; i++)
             {
-                if (haendlerBeleg.ToString().Contains(ZVTSetup.KundenVorlage[i]))
+                if (haendlerBeleg.Contains(ZVTSetup.KundenVorlage[i]))
                 {
                     swap = haendlerBeleg;
                     haendlerBeleg = kundenBeleg;

@@ -133,9 +133,7 @@ namespace ZVT.Commands
 
             // Currency field 0x49 followed by a fixed two-byte code, so every booking uses that
             // one currency.
-            datablock.Add(0x49); // header currency indicator
-            datablock.Add(0x09);
-            datablock.Add(0x78);
+            datablock.AddRange(ZVTHelper.CC); // header currency indicator
 
             return datablock;
         }

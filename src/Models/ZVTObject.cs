@@ -48,7 +48,7 @@ namespace ZVT.Models
             {
                 int id = 0;
 
-                bool result = int.TryParse(CardTypeID, System.Globalization.NumberStyles.HexNumber,
+                int.TryParse(CardTypeID, System.Globalization.NumberStyles.HexNumber,
                     System.Globalization.CultureInfo.InvariantCulture, out id);
 
                 ZVTCardTyp pReturn = ZVTCardTyp.Undefinert;

@@ -34,7 +34,7 @@ namespace RenveDor.Std.Commands.APDU
                 // The payment type number's text is read as hexadecimal, so "40" gives 0x40. A
                 // non-hex string throws FormatException, and the byte cast keeps only the low
                 // eight bits.
-                newlist.Add((byte)Convert.ToInt32(ZVTHelper.GetPaymentTypeInt(this._paymentType, _terminalType).ToString() ?? "", 16));            
+                newlist.Add((byte)Convert.ToInt32(ZVTHelper.GetPaymentTypeInt(this._paymentType, _terminalType).ToString(), 16));            
             }
             return newlist;
         }
