@@ -109,12 +109,12 @@ namespace ZVT
                 // that does not print, or an 84xx error reply. Receipt text collected along the
                 // way is only sorted into merchant and customer receipts after the loop ends.
                 _commandSocket = CommandSocket;
-                Boolean saveresponse = true;
+                Boolean receivingResponse = true;
                 // Stays false until a 06d1 print line carries the 81 marker. From then on, every
                 // 06d1 line goes to the customer receipt instead of the merchant receipt.
                 Boolean receiptCustomer = false;
 
-                while (saveresponse)
+                while (receivingResponse)
                 {
                     // Terminal Antwortet auf die Anfrage (Command)
 
@@ -190,7 +190,7 @@ namespace ZVT
                                 // Completion (060f) ends the loop. The transaction code defaults
                                 // to "00" and is replaced only when the fourth token is tag 27, in
                                 // which case the token after it is taken as the code.
-                                saveresponse = false;
+                                receivingResponse = false;
                                 // ResponseObject must already be set, either by an earlier 040f or
                                 // by the command itself. If it is null, a NullReferenceException
                                 // is thrown here, and the catch below only handles
@@ -221,7 +221,7 @@ namespace ZVT
                                 // Abort (061e) ends the loop. The fourth token holds the error
                                 // code, which is stored and turned into a readable text through
                                 // ZVTErrorHelper.
-                                saveresponse = false;
+                                receivingResponse = false;
                                 command.ResponseObject.TransactionState = false;
                                 command.ResponseObject.TransactionCode = responseData[3];
                                 command.StateInformation = ZVTErrorHelper.getError(responseData[3]);
@@ -285,7 +285,7 @@ namespace ZVT
                                 if (command is IPrintMethod) break;
                                 if (command is ZVTDisplayImage) ((ZVTDisplayImage)command).isSuccess = true;
                                 log.Info(command.GetType().Name + " Funktion Erfolgreich");
-                                saveresponse = false;
+                                receivingResponse = false;
                                 break;
                             default:
                                 // A reply that starts with 84 is an error answer. Its second token
@@ -295,7 +295,7 @@ namespace ZVT
                                 // Fehlerantwort vom Terminal
                                 {
                                     HandleZVTError(CommandSocket, ZVTErrorHelper.getError(responseData[1]));
-                                    saveresponse = false;
+                                    receivingResponse = false;
                                 }
                                 else
                                 {

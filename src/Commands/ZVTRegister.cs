@@ -317,8 +317,8 @@ namespace ZVT.Commands
         }
 
         /// <summary>
-        /// Registration body: password, config byte, the ADPUCC bytes and the TLV container, in
-        /// that order.
+        /// Registration body: password, config byte, the currency code bytes and the TLV
+        /// container, in that order.
         /// </summary>
         internal class RegistrationDataBlock : BaseDatablock
         {
@@ -342,12 +342,12 @@ namespace ZVT.Commands
                 result.AddRange(ZVTHelper.processPassword(this.Password));
                 result.Add((byte)this.ConfigByte);
 
-                result.AddRange(ADPUCCByteArray);
+                result.AddRange(CurrencyCodeByteArray);
                 result.AddRange(GetTLVContainer());
                 return result;
             }
 
-            private static readonly byte[] ADPUCCByteArray = { 0x09, 0x78 };
+            private static readonly byte[] CurrencyCodeByteArray = { 0x09, 0x78 };
             private static readonly byte[] ServiceByteArray = { 0x03, 0x78 };
 
             public override List<byte> GetTLVContainer()
