@@ -956,13 +956,6 @@ namespace ZVT
                         }
                     }
                 }
-                // The journal list is never filled, so this joined text stays empty and is not
-                // returned.
-                StringBuilder sb = new StringBuilder();
-                foreach (string s in journal)
-                {
-                    sb.Append(s + "\n");
-                }
                 return zvtObject;
             }
 
